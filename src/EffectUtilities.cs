@@ -16,7 +16,7 @@ public static class EffectUtilities
 
         int numChildren = t.childCount;
         for (int i = 0; i < numChildren; i++)
-            GetRenderersWithShader(t.GetChild(i), rendererList, shaderName);
+            GetRenderersWithShader(t.GetChild(i), rendererList, shaderName, ignoreSkeleton);
 
         if (r && r.material.shader.name == shaderName)
             rendererList.Add(r);

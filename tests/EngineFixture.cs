@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on an empty engine: no objects, scenes, prefs, and the clock at zero.</summary>
+public abstract class EngineTest : IDisposable
+{
+    protected EngineTest()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            Engine.Tick();
+    }
+}
