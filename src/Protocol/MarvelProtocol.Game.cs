@@ -1,0 +1,18 @@
+namespace MarvelProtocol.Game
+{
+    /// <summary>
+    /// Module id of the game server's messages.
+    /// </summary>
+    public static class GameConstants
+    {
+        public const int moduleId = 9;
+    }
+
+    /// <summary>
+    /// The game server's message that the mission is over.
+    /// </summary>
+    public class MissionEnded
+    {
+        public bool DidWin;
+    }
+}

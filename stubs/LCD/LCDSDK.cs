@@ -1,0 +1,62 @@
+// Stand-in for the LCD account and sign-in SDK (a sign-in service; not rebuilt): Init signs in the
+// user whose id the host set (LCDSDK.UserId, 1 unless changed) and reports the session at once.
+namespace LCD
+{
+    public static class LCDSDK
+    {
+        /// <summary>The events the SDK reports to the game.</summary>
+        public interface EventHandler
+        {
+            void OnRemoteMessage(string message, string extra);
+            void OnSDKWebViewProcess(SDKWebViewProcess process);
+            void OnSessionError(LCDError error);
+            void OnSessionUpdate(string accessToken, User.User user);
+        }
+
+        public enum SDKWebViewProcess
+        {
+            Opened,
+            Closed
+        }
+
+        /// <summary>The account the stand-in signs in (the host's setting).</summary>
+        public static long UserId = 1;
+
+        public static void Init(EventHandler eventHandler)
+        {
+            eventHandler.OnSessionUpdate("token-" + UserId, new User.User { userId = UserId });
+        }
+
+        /// <summary>The session stays as it is: there is no account service to pause.</summary>
+        public static void Pause()
+        {
+        }
+
+        /// <summary>The session stays as it is: there is no account service to resume.</summary>
+        public static void Resume()
+        {
+        }
+    }
+
+    public class LCDError
+    {
+        public enum ErrorType
+        {
+            AuthError,
+            NetworkError,
+            Cancelled
+        }
+
+        public ErrorType errorType;
+        public int errorCode;
+        public string errorMessage;
+    }
+}
+
+namespace LCD.User
+{
+    public class User
+    {
+        public long userId;
+    }
+}
