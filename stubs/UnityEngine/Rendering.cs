@@ -57,6 +57,35 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        public float fieldOfView = 60f;
+        /// <summary>Width over height; Unity takes the screen's, and there is no screen here.</summary>
+        public float aspect = 16f / 9f;
+
+        /// <summary>
+        /// Unity's is the first enabled camera tagged "MainCamera"; the scripts set no tags, so it is
+        /// the first enabled camera on an active object.
+        /// </summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.objects)
+                {
+                    Camera camera = go.GetComponent<Camera>();
+                    if (camera != null && camera.enabled && go.activeInHierarchy)
+                        return camera;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>Perspective projection: x, y in 0..1 inside the view, z the distance along forward.</summary>
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float halfHeight = p.z * (float)System.Math.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            return new Vector3(0.5f + p.x / (halfHeight * aspect) / 2, 0.5f + p.y / halfHeight / 2, p.z);
+        }
     }
 
     public class Collider : Component
