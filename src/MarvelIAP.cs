@@ -1,0 +1,4 @@
+// UpsellController names this namespace in a using; nothing it calls belongs to it.
+namespace Marvel.IAP
+{
+}
