@@ -157,7 +157,7 @@ namespace UnityEngine
                     copy.Add(CloneValue(item, map));
                 return copy;
             }
-            if (!type.IsValueType && type.IsSerializable && !(value is Delegate))
+            if (!type.IsValueType && type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
             {
                 object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
                 CopyFields(value, copy, map);
