@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,20 +6,18 @@ using UnityEngine;
 /// </summary>
 public static class PopupManager
 {
-    private static StandardPopupDataModel pending;
+    private static readonly Queue<StandardPopupDataModel> pending = new Queue<StandardPopupDataModel>();
 
     /// <summary>Loads model.scene and hands the model to its popup.</summary>
     public static void Show(StandardPopupDataModel model)
     {
-        pending = model;
+        pending.Enqueue(model);
         Application.LoadLevelAdditiveAsync(model.scene.ToString());
     }
 
-    /// <summary>The model of the popup being opened, given once.</summary>
+    /// <summary>The model of the popup being opened, given once; popups load in the order shown.</summary>
     internal static StandardPopupDataModel Take()
     {
-        StandardPopupDataModel model = pending;
-        pending = null;
-        return model;
+        return pending.Count > 0 ? pending.Dequeue() : null;
     }
 }

@@ -100,7 +100,7 @@ public class SectionBTests : EngineTest
         Assert.Equal(1f, widget.alpha);
     }
 
-    static ImagePopupController Popup()
+    internal static ImagePopupController Popup()
     {
         ImagePopupController popup = new GameObject("Popup").AddComponent<ImagePopupController>();
         popup.title = Label(popup);

@@ -1,5 +1,6 @@
-using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LCD;
 using MarvelProtocol;
 using MarvelProtocol.DataModel;
@@ -59,5 +60,46 @@ public class SectionCTests : EngineTest
         processor.RemoveHandler(5, MessageType.ProfileUpdate, handler);
         processor.Process(new MessageRegistry.Message(5, MessageType.ProfileUpdate, null));
         Assert.Equal(1, hits);
+    }
+
+    [Fact]
+    public void LcdSessionErrorsShowFatalErrorsAfterFiveNetworkRetries()
+    {
+        SectionBTests.Managers();
+        var popups = new List<MyStandardPopup>();
+        Engine.AddScene("StandardPopupScene", () => popups.Add(SectionBTests.Popup()));
+        LCDManager lcd = new GameObject("LCD").AddComponent<LCDManager>();
+        long userId = lcd.User.userId;
+        LCDError network = new LCDError { errorType = LCDError.ErrorType.NetworkError, errorCode = 503 };
+        StringWriter log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            lcd.OnSessionError(new LCDError { errorType = LCDError.ErrorType.AuthError, errorCode = 401 });
+            lcd.OnSessionError(new LCDError { errorType = LCDError.ErrorType.AuthError, errorCode = 403 });
+            for (int i = 0; i < 3; i++)
+                lcd.OnSessionError(network);
+            lcd.OnSessionUpdate("other", new LCD.User.User { userId = -1 });
+            for (int i = 0; i < 2; i++)
+                lcd.OnSessionError(network);
+            Frames(1);
+            Assert.Equal(new[] { "Sign-in failed", "Unexpected error" }, popups.Select(p => p.title.text));
+
+            lcd.OnSessionError(network);
+            Engine.Pause(true);
+            for (int i = 0; i < 5; i++)
+                lcd.OnSessionError(network);
+            Frames(1);
+            Assert.Equal(3, popups.Count);
+            Assert.Equal("Network error", popups[2].title.text);
+            Assert.Equal(10, log.ToString().Split('\n').Count(l => l.StartsWith("LCD network error retry")));
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Equal(userId, lcd.User.userId);
+        Assert.Equal("token-1", lcd.AccessToken);
     }
 }
