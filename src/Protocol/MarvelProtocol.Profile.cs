@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using MarvelProtocol.DataModel;
+
 namespace MarvelProtocol.Profile
 {
     /// <summary>
@@ -15,6 +18,16 @@ namespace MarvelProtocol.Profile
     {
         public long PlayerId;
         public string GamerTag;
+        /// <summary>The ids of the characters in the player's squad, the leader first.</summary>
+        public List<string> Squad = new List<string>();
+        /// <summary>The suit each character wears, by character id.</summary>
+        public Dictionary<string, string> Suits = new Dictionary<string, string>();
+
+        /// <summary>The suit the character wears.</summary>
+        public CharacterSuitId SuitForCharacter(CharacterId character)
+        {
+            return (CharacterSuitId)Suits[character.Value];
+        }
     }
 
     /// <summary>
@@ -23,5 +36,28 @@ namespace MarvelProtocol.Profile
     public class ProfileUpdate
     {
         public Profile Profile;
+    }
+
+    /// <summary>
+    /// Asks the lobby server to check a new gamer tag and, unless ValidateOnly, to save it.
+    /// </summary>
+    public class GamerTagSetRequest
+    {
+        public string Text;
+        /// <summary>The two-letter language of the player.</summary>
+        public string Lang;
+        public bool ValidateOnly;
+    }
+
+    /// <summary>
+    /// The lobby server's answer to a gamer tag: on failure, the translation key of the reason and
+    /// its parameter; GamerTag is the tag saved, when one was.
+    /// </summary>
+    public class GamerTagSetResponse
+    {
+        public bool Success;
+        public string MsgCode;
+        public string MsgParameter;
+        public string GamerTag;
     }
 }

@@ -1,3 +1,5 @@
+// The scripts name MessageType and MessageRegistry without importing this namespace.
+global using MarvelProtocol;
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +14,7 @@ namespace MarvelProtocol
         LoginResponse,
         ProfileUpdate,
         MissionEnded,
+        GamerTagSetResponse,
     }
 
     /// <summary>

@@ -1,5 +1,7 @@
 // Stand-in for the LCD account and sign-in SDK (a sign-in service; not rebuilt): Init signs in the
-// user whose id the host set (LCDSDK.UserId, 1 unless changed) and reports the session at once.
+// user whose id the host set (LCDSDK.UserId, 1 unless changed) and reports the session at once;
+// linking an account succeeds, and loading one gives the account the host set in LCDSDK.LoadUserId
+// (the same user while it is 0).
 namespace LCD
 {
     public static class LCDSDK
@@ -21,6 +23,9 @@ namespace LCD
 
         /// <summary>The account the stand-in signs in (the host's setting).</summary>
         public static long UserId = 1;
+
+        /// <summary>The account that loading an account gives; 0 gives the signed-in one.</summary>
+        public static long LoadUserId;
 
         public static void Init(EventHandler eventHandler)
         {
@@ -58,5 +63,17 @@ namespace LCD.User
     public class User
     {
         public long userId;
+
+        /// <summary>Links the account: succeeds at once.</summary>
+        public void LinkAccount(System.Action<LCDError> done)
+        {
+            done(null);
+        }
+
+        /// <summary>Loads an account: answers the new user id (LCDSDK.LoadUserId, or this user) and the old one.</summary>
+        public void LoadAccount(System.Action<long, long, LCDError> done)
+        {
+            done(LCDSDK.LoadUserId != 0 ? LCDSDK.LoadUserId : userId, userId, null);
+        }
     }
 }
