@@ -4,6 +4,7 @@
 // its type (sections add theirs in partial files).
 using System.Reflection;
 using MarvelProtocol;
+using Newtonsoft.Json;
 
 namespace Servers
 {
@@ -30,10 +31,11 @@ namespace Servers
                 handle.Invoke(this, new[] { request });
         }
 
-        /// <summary>Sends a message to the connected client.</summary>
+        /// <summary>Sends a message to the connected client: a copy of the body, as a network would give it.</summary>
         public void Send(int module, MessageType type, object body)
         {
-            client(new MessageRegistry.Message(module, type, body));
+            object copy = JsonConvert.DeserializeObject(JsonConvert.SerializeObject(body), body.GetType());
+            client(new MessageRegistry.Message(module, type, copy));
         }
     }
 }
