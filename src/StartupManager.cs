@@ -19,6 +19,8 @@ public class StartupManager : Singleton<StartupManager>
         DontDestroyOnLoad(gameObject);
         gameObject.AddComponent<TranslateManager>();
         gameObject.AddComponent<LCDManager>();
+        // Before the session: on destroy it still finds the session to remove its handlers.
+        gameObject.AddComponent<PartyMatchMakingManager>();
         gameObject.AddComponent<SessionManager>();
         gameObject.AddComponent<AnalyticsReporting>();
         gameObject.AddComponent<SceneNavigationManager>();

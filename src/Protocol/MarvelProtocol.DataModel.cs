@@ -10,4 +10,25 @@ namespace MarvelProtocol.DataModel
         /// </summary>
         public static Model Instance;
     }
+
+    /// <summary>
+    /// A suit's rarity.
+    /// </summary>
+    public enum Rarity
+    {
+        R1
+    }
+
+    /// <summary>
+    /// Identifies a character's suit.
+    /// </summary>
+    public struct CharacterSuitId
+    {
+        public string Value;
+
+        public static explicit operator CharacterSuitId(string value)
+        {
+            return new CharacterSuitId { Value = value };
+        }
+    }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace MarvelProtocol.Profile
 {
     /// <summary>
@@ -23,5 +25,26 @@ namespace MarvelProtocol.Profile
     public class ProfileUpdate
     {
         public Profile Profile;
+    }
+
+    /// <summary>
+    /// What other players see of a player: the tag and, for each squad character, the suit, its
+    /// best rarity and the character's state.
+    /// </summary>
+    public class PlayerDetails
+    {
+        public long PlayerId;
+        public string GamerTag;
+        public List<string> ActiveSkinIds;
+        public List<DataModel.Rarity> MaxSkinRarities;
+        public List<CharacterState> CharacterState;
+    }
+
+    /// <summary>
+    /// A character's progress.
+    /// </summary>
+    public class CharacterState
+    {
+        public int Level;
     }
 }

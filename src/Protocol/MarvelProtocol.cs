@@ -12,6 +12,14 @@ namespace MarvelProtocol
         LoginResponse,
         ProfileUpdate,
         MissionEnded,
+        CreatePartyResponse,
+        InviteResponse,
+        Status,
+        PartyInvite,
+        AcceptInviteResponse,
+        StartGameResponse,
+        GameStarting,
+        PartyDestroyed,
     }
 
     /// <summary>

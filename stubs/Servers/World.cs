@@ -35,5 +35,6 @@ namespace Servers
         public Profile Profile;
         public bool Online;
         public List<long> Friends = new List<long>();
+        public PlayerDetails Details = new PlayerDetails();
     }
 }

@@ -129,7 +129,7 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    // Unity 4's has no AttributeUsage: the scripts put it on properties too.
     public sealed class HideInInspector : Attribute
     {
     }
