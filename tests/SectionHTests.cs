@@ -98,7 +98,7 @@ public class SectionHTests : EngineTest
         Assert.Equal(0, answers);
         Assert.True(Editing(s));
 
-        e.inputField.value = "Comet";
+        e.inputField.value = "Meteor";
         Wait(0.5f);
         Assert.Equal(0, answers);
         Wait(3);
@@ -127,7 +127,7 @@ public class SectionHTests : EngineTest
         var e = s.editTagController;
         s.OnEditGamertag();
         Frames(1);
-        e.inputField.value = "Comet";
+        e.inputField.value = "Meteor";
         Wait(2);
         var other = new GamerTagSetResponse { Success = true, GamerTag = "Other" };
 
@@ -143,8 +143,8 @@ public class SectionHTests : EngineTest
         Assert.Equal("Nova", s.gamertag.text);
         Assert.Contains("Loading popup unblocks", Logged(() => Frames(2)));
         Assert.False(Editing(s));
-        Assert.Equal("Comet", s.gamertag.text);
-        Assert.Equal("Comet", SessionManager.Instance.GetGamerTag(1));
+        Assert.Equal("Meteor", s.gamertag.text);
+        Assert.Equal("Meteor", SessionManager.Instance.GetGamerTag(1));
     }
 
     [Fact]

@@ -60,4 +60,12 @@ namespace MarvelProtocol.DataModel
             return new CharacterSuitId { Value = value };
         }
     }
+
+    /// <summary>
+    /// A suit's rarity.
+    /// </summary>
+    public enum Rarity
+    {
+        R1
+    }
 }

@@ -60,4 +60,25 @@ namespace MarvelProtocol.Profile
         public string MsgParameter;
         public string GamerTag;
     }
+
+    /// <summary>
+    /// What other players see of a player: the tag and, for each squad character, the suit, its
+    /// best rarity and the character's state.
+    /// </summary>
+    public class PlayerDetails
+    {
+        public long PlayerId;
+        public string GamerTag;
+        public List<string> ActiveSkinIds;
+        public List<DataModel.Rarity> MaxSkinRarities;
+        public List<CharacterState> CharacterState;
+    }
+
+    /// <summary>
+    /// A character's progress.
+    /// </summary>
+    public class CharacterState
+    {
+        public int Level;
+    }
 }

@@ -15,6 +15,14 @@ namespace MarvelProtocol
         ProfileUpdate,
         MissionEnded,
         GamerTagSetResponse,
+        CreatePartyResponse,
+        InviteResponse,
+        Status,
+        PartyInvite,
+        AcceptInviteResponse,
+        StartGameResponse,
+        GameStarting,
+        PartyDestroyed,
     }
 
     /// <summary>
