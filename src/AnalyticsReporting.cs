@@ -32,4 +32,9 @@ public class AnalyticsReporting : Singleton<AnalyticsReporting>
     {
         Log.Debug("Analytics: battle energy boost {0}", choice);
     }
+
+    public void ItemReceivedEvent(string eventName, string from, MarvelProtocol.Profile.Reward reward)
+    {
+        Log.Debug("Analytics: {0} from {1}, {2} {3} x{4}", eventName, from, reward.RewardType, reward.RewardId, reward.RewardValue);
+    }
 }

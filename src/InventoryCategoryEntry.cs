@@ -46,7 +46,7 @@ public class InventoryCategoryEntry : MonoBehaviour {
 		foreach(Transform child in offIcon.transform) {
 			// The child lookup runs twice: once to test, once to activate.
 			if(child.GetComponentInChildren<UILabel>() != null) {
-				child.GetComponentInChildren<UILabel>().gameObject.SetActive(true);
+				child.GetComponentInChildren<UILabel>().gameObject.SetActive(enable);
 			}
 		}
 	}

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using MarvelProtocol.DataModel;
+
 namespace MarvelProtocol.Profile
 {
     /// <summary>
@@ -15,6 +18,19 @@ namespace MarvelProtocol.Profile
     {
         public long PlayerId;
         public string GamerTag;
+
+        /// <summary>The balance of each currency and item, by id.</summary>
+        public Dictionary<string, int> Currencies = new Dictionary<string, int>();
+        /// <summary>The player's unclaimed rewards, by notification id.</summary>
+        public Dictionary<string, Notification> Notifications = new Dictionary<string, Notification>();
+
+        /// <summary>The balance of the currency; 0 when the player has none.</summary>
+        public int GetCurrency(CurrencyId id)
+        {
+            int balance;
+            Currencies.TryGetValue(id.Value, out balance);
+            return balance;
+        }
     }
 
     /// <summary>
@@ -23,5 +39,71 @@ namespace MarvelProtocol.Profile
     public class ProfileUpdate
     {
         public Profile Profile;
+    }
+
+    /// <summary>How a reward came to the player.</summary>
+    public enum RewardSituation
+    {
+        None,
+        NewChar,
+        NewSuitHigherRarity,
+        NewSuitLowerRarity,
+        SkillLevelUp,
+        ConvertedToISO8
+    }
+
+    /// <summary>What the player is given: the id and type of the thing and how many.</summary>
+    public class Reward
+    {
+        public string RewardId;
+        public RewardType RewardType;
+        public int RewardValue;
+        public RewardSituation MainSituation;
+
+        /// <summary>The icon of the rewarded thing from the data model, or the default icon.</summary>
+        public UISpriteProxy.SpriteId spriteId
+        {
+            get
+            {
+                Model model = Model.Instance;
+                Currency currency;
+                CurrencyItem item;
+                CharacterXpItem xpItem;
+                CharacterSkin skin;
+                if (RewardType == RewardType.Currency && model.Currencies.TryGetValue(RewardId, out currency))
+                    return currency.Icon;
+                if (RewardType == RewardType.CurrencyItem && model.CurrencyItems.TryGetValue(RewardId, out item))
+                    return item.Icon;
+                if (RewardType == RewardType.XpCharacterItem && model.CharacterXpItems.TryGetValue(RewardId, out xpItem))
+                    return xpItem.IconSprite;
+                if (RewardType == RewardType.Suit && model.Skins.TryGetValue(RewardId, out skin))
+                    return skin.Icon;
+                return Currency.DefaultIcon;
+            }
+        }
+    }
+
+    /// <summary>A reward waiting in the player's inbox, and who sent it.</summary>
+    public class Notification
+    {
+        public string From;
+        public Reward Reward;
+    }
+
+    /// <summary>Claims the player's notifications of these ids.</summary>
+    public class ClearNotificationsRequest
+    {
+        public List<string> Ids;
+
+        public ClearNotificationsRequest(List<string> ids)
+        {
+            Ids = ids;
+        }
+    }
+
+    /// <summary>The lobby server's answer to a ClearNotificationsRequest.</summary>
+    public class ClearNotificationsResponse
+    {
+        public bool Success;
     }
 }

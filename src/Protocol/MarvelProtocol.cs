@@ -1,3 +1,5 @@
+// MessageType and MessageRegistry are seen by every file, also one that imports only a module namespace.
+global using MarvelProtocol;
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +14,7 @@ namespace MarvelProtocol
         LoginResponse,
         ProfileUpdate,
         MissionEnded,
+        ClearNotificationsResponse,
     }
 
     /// <summary>
