@@ -1,18 +1,24 @@
+using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
-/// A scrolling view seen through the camera on its object: the camera moves down over the content
-/// (the object's children) from minValue to maxValue.
+/// A scrolling view seen through the camera on its object: value runs from minValue to maxValue,
+/// which is past 0 when the content is longer than the view, and the camera moves down over the
+/// content (the object's children) with it.
 /// </summary>
 [RequireComponent(typeof(Camera))]
 public class CamScroller : MonoBehaviour
 {
     /// <summary>True once the view has its size (nothing renders here, so at once).</summary>
     public bool validSize = true;
+    /// <summary>The scroll position.</summary>
+    public float value;
     /// <summary>The top of the scroll range.</summary>
     public float minValue;
-    /// <summary>The bottom of the scroll range.</summary>
+    /// <summary>The farthest scroll position.</summary>
     public float maxValue;
+    /// <summary>The length of content the view shows.</summary>
+    public float viewSize = 500f;
 
     /// <summary>Sets the range from the top to the lowest child of the content.</summary>
     public void SyncBounds()
@@ -23,8 +29,21 @@ public class CamScroller : MonoBehaviour
             maxValue = Mathf.Max(maxValue, -child.localPosition.y);
     }
 
-    /// <summary>Moves the camera to the value at once.</summary>
-    public void JumpToValue(float value)
+    /// <summary>Moves to the position at once.</summary>
+    public void JumpToValue(float position)
+    {
+        value = position;
+        Update();
+    }
+
+    /// <summary>Moves to the position over a short animation.</summary>
+    public void AnimateValue(float position)
+    {
+        HOTween.To(this, 0.25f, "value", position);
+    }
+
+    /// <summary>The camera follows the value.</summary>
+    void Update()
     {
         Vector3 at = transform.localPosition;
         transform.localPosition = new Vector3(at.x, -value, at.z);

@@ -23,6 +23,7 @@ namespace MarvelProtocol
         StartGameResponse,
         GameStarting,
         PartyDestroyed,
+        ClearNotificationsResponse,
     }
 
     /// <summary>

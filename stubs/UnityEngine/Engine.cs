@@ -91,10 +91,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object and resets the clock, scenes and PlayerPrefs.</summary>
+        /// <summary>Destroys every object, newest first, and resets the clock, scenes and PlayerPrefs.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
+            GameObject[] all = objects.ToArray();
+            Array.Reverse(all);
+            foreach (GameObject go in all)
             {
                 if (go.transform.parent == null)
                     DestroyNow(go);
