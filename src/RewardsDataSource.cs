@@ -38,6 +38,7 @@ public class RewardsDataSource : MonoBehaviour, RowPool.DataSource {
 
 	WidgetSpec[] widgetSpecs;
 	List<NotificationData> source;
+	List<NotificationData> claimed;
 
 	void OnEnable() {
 		StartCoroutine(OnReady());
@@ -156,6 +157,7 @@ public class RewardsDataSource : MonoBehaviour, RowPool.DataSource {
 			MessageType.ClearNotificationsResponse,
 			HandleClearNotificationsResponse);
 
+		claimed = source;
 		CannotClaim();
 		waitingForServer = true;
 		if(spinner != null)
@@ -184,8 +186,8 @@ public class RewardsDataSource : MonoBehaviour, RowPool.DataSource {
 							MessageType.ClearNotificationsResponse,
 							HandleClearNotificationsResponse);
 
-		// Analytics use source as captured before OnReady clears it, so this loop must come first.
-		foreach(NotificationData notification in source) {
+		// Analytics report the notifications as captured when the claim was sent.
+		foreach(NotificationData notification in claimed) {
 			Singleton<AnalyticsReporting>.Instance.ItemReceivedEvent("event_reward", notification.From, notification.Reward);
 		}
 		

@@ -165,7 +165,8 @@ public class SectionFTests : EngineTest
 
         rewards.SendMessage("OnClaim");
         Assert.True(screen.rewardsBadge.activeSelf);
-        Frames(3);
+        string log = SectionHTests.Logged(() => Frames(3));
+        Assert.Contains("Analytics: event_reward from reward_from_daily, Currency asc x50", log);
         Profile profile = SessionManager.Instance.UserProfile;
         Assert.Empty(profile.Notifications);
         Assert.Equal(new[] { 170, 5 }, new[] { "asc", "boost_xp" }.Select(id => profile.GetCurrency((CurrencyId)id)));

@@ -51,7 +51,7 @@ public class SectionHTests : EngineTest
             Engine.Tick(0.25f);
     }
 
-    static string Logged(Action run)
+    internal static string Logged(Action run)
     {
         StringWriter log = new StringWriter();
         TextWriter console = Console.Out;
