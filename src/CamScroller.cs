@@ -19,6 +19,32 @@ public class CamScroller : MonoBehaviour
     public float maxValue;
     /// <summary>The length of content the view shows.</summary>
     public float viewSize = 500f;
+    /// <summary>The length of a page.</summary>
+    public float pageAt = 100f;
+
+    /// <summary>The whole pages the view shows (at least 1).</summary>
+    public int minVisiblePages
+    {
+        get { return System.Math.Max(1, (int)(viewSize / pageAt)); }
+    }
+
+    /// <summary>Moves at once to the start of the page; not above minValue.</summary>
+    public void SetPage(int page)
+    {
+        JumpToValue(Mathf.Max(minValue, page * pageAt));
+    }
+
+    /// <summary>
+    /// Waits a frame for the layout under the parent, then gives the view the pane's width: the
+    /// size is valid again from then on.
+    /// </summary>
+    public System.Collections.IEnumerator ResizeAndExpandToFillParent(UIWidget pane, Transform parent)
+    {
+        validSize = false;
+        yield return null;
+        viewSize = pane.width;
+        validSize = true;
+    }
 
     /// <summary>Sets the range from the top to the lowest child of the content.</summary>
     public void SyncBounds()

@@ -1,5 +1,6 @@
 using MarvelProtocol;
 using MarvelProtocol.Game;
+using MarvelProtocol.Matchmaking;
 
 /// <summary>
 /// Turns the game server's messages into events.
@@ -13,9 +14,16 @@ public class GameResponseProcessor
     /// </summary>
     public event MissionEndedDelegate MissionEnded;
 
+    /// <summary>
+    /// Raised when the game server has matched the party's game.
+    /// </summary>
+    public event System.Action<MatchResult> MatchResultArrived;
+
     public void Process(MessageRegistry.Message m)
     {
         if (m.type == MessageType.MissionEnded && MissionEnded != null)
             MissionEnded(((MissionEnded)m.body).DidWin);
+        if (m.type == MessageType.MatchResult && MatchResultArrived != null)
+            MatchResultArrived((MatchResult)m.body);
     }
 }

@@ -39,7 +39,7 @@ public class PlanetInfoDisplay : MonoBehaviour
 
 		string planetId = info.PlanetId;
 		Planet planet;
-		if (!m.Planets.TryGetValue(planetId, out planet))
+		if (planetId == null || !m.Planets.TryGetValue(planetId, out planet))
 		{
 			return;
 		}

@@ -22,6 +22,8 @@ public class RowPool : MonoBehaviour
     public float rowSize = 100f;
     /// <summary>The list's scroller; the rows set its maxValue.</summary>
     public CamScroller scroller;
+    /// <summary>True once the pool has started and told its data source.</summary>
+    public bool isReady;
 
     private readonly List<UIWidget> rows = new List<UIWidget>();
     private bool dirty;
@@ -29,6 +31,7 @@ public class RowPool : MonoBehaviour
     void Start()
     {
         dataSource.SendMessage("OnConnectedToPool", this);
+        isReady = true;
     }
 
     /// <summary>A new row of the type, under the pool.</summary>

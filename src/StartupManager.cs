@@ -21,6 +21,7 @@ public class StartupManager : Singleton<StartupManager>
         gameObject.AddComponent<LCDManager>();
         // Before the session: on destroy it still finds the session to remove its handlers.
         gameObject.AddComponent<PartyMatchMakingManager>();
+        gameObject.AddComponent<GameManager>();
         gameObject.AddComponent<SessionManager>();
         gameObject.AddComponent<AnalyticsReporting>();
         gameObject.AddComponent<SceneNavigationManager>();

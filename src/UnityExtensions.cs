@@ -13,19 +13,29 @@ public static class UnityExtensions
     }
 
     /// <summary>
-    /// The template and clones of it under its parent, count in all, all active.
+    /// The template and clones of it under its parent, count in all, all active. Clones made by an
+    /// earlier call are used again; those past count are hidden (the template too when count is 0).
     /// </summary>
     public static List<GameObject> CreateOrInstantiateAsTemplate(this GameObject template, int count)
     {
         List<GameObject> items = new List<GameObject> { template };
-        for (int i = 1; i < count; i++)
+        Transform parent = template.transform.parent;
+        if (parent != null)
+        {
+            foreach (Transform child in parent)
+            {
+                if (child.name == template.name + "(Clone)")
+                    items.Add(child.gameObject);
+            }
+        }
+        while (items.Count < count)
         {
             GameObject item = (GameObject)Object.Instantiate(template);
-            item.transform.parent = template.transform.parent;
+            item.transform.parent = parent;
             items.Add(item);
         }
-        foreach (GameObject item in items)
-            item.SetActive(true);
-        return items;
+        for (int i = 0; i < items.Count; i++)
+            items[i].SetActive(i < count);
+        return items.GetRange(0, count);
     }
 }

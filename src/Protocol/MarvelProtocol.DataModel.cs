@@ -17,6 +17,9 @@ namespace MarvelProtocol.DataModel
         {
             gamerTagMinLength,
             gamerTagMaxLength,
+            rateUsPlayCount,
+            rateUsUrl,
+            warmupSeconds,
         }
 
         /// <summary>The settings' values.</summary>
@@ -40,6 +43,33 @@ namespace MarvelProtocol.DataModel
         public Dictionary<string, CharacterXpItem> CharacterXpItems = new Dictionary<string, CharacterXpItem>();
         /// <summary>The characters' suits by id.</summary>
         public Dictionary<string, CharacterSkin> Skins = new Dictionary<string, CharacterSkin>();
+
+        /// <summary>The planets by id.</summary>
+        public Dictionary<string, Planet> Planets = new Dictionary<string, Planet>();
+        /// <summary>The missions by id.</summary>
+        public Dictionary<string, Mission> Missions = new Dictionary<string, Mission>();
+        /// <summary>The missions' maps by id.</summary>
+        public Dictionary<string, MissionMap> Maps = new Dictionary<string, MissionMap>();
+        /// <summary>The destructible objects of the maps by id.</summary>
+        public Dictionary<string, Destructible> Destructibles = new Dictionary<string, Destructible>();
+        /// <summary>The interactive objects of the maps by id.</summary>
+        public Dictionary<string, Interactive> Interactives = new Dictionary<string, Interactive>();
+        /// <summary>The planets each season opens at each mastery level, lowest level first.</summary>
+        public List<MissionUnlock> MissionUnlocks = new List<MissionUnlock>();
+        /// <summary>The event points of each rank, by reward bracket level.</summary>
+        public Dictionary<string, MissionRewardBracket> MissionRewardBrackets = new Dictionary<string, MissionRewardBracket>();
+        /// <summary>The seasons and off days.</summary>
+        public List<Season> Seasons = new List<Season>();
+
+        /// <summary>
+        /// The season's unlock of the planet at the highest mastery level not above the given one,
+        /// or null.
+        /// </summary>
+        public MissionUnlock GetMissionUnlockFor(Season season, int masteryLevel, PlanetId planet)
+        {
+            return MissionUnlocks.FindLast(u => u.SeasonId == season.SeasonId && u.MasteryLevel <= masteryLevel
+                && (u.PlanetIds.Contains(planet.Value) || u.BossPlanetId == planet.Value));
+        }
     }
 
     /// <summary>Ids of the currencies the game names.</summary>
@@ -47,6 +77,7 @@ namespace MarvelProtocol.DataModel
     {
         public const string Asc = "asc";
         public const string Iso8 = "iso8";
+        public const string BattleEnergy = "battle_energy";
     }
 
     /// <summary>What a reward or an inventory entry gives.</summary>
@@ -122,10 +153,124 @@ namespace MarvelProtocol.DataModel
     public class Character
     {
         public string name;
+
+        /// <summary>The icon of a character class.</summary>
+        public static UISpriteProxy.SpriteId ClassIconFor(CharacterClass characterClass)
+        {
+            return new UISpriteProxy.SpriteId { spriteName = "class_" + characterClass.ToString().ToLower(), assetName = "ClassIcons" };
+        }
+    }
+
+    /// <summary>The kinds of character a planet may favour.</summary>
+    public enum CharacterClass
+    {
+        Any,
+        Striker,
+        Defender,
+        Support
+    }
+
+    /// <summary>What a mission preview shows of a thing: a large pose and small poses.</summary>
+    public class PreviewPoses
+    {
+        public UISpriteProxy.SpriteId LargePoseSprite;
+        public List<UISpriteProxy.SpriteId> SmallPoseSprites = new List<UISpriteProxy.SpriteId>();
+
+        /// <summary>The nth small pose, from 1, going round the poses.</summary>
+        public UISpriteProxy.SpriteId GetNthPoseSprite(int n)
+        {
+            return SmallPoseSprites[(n - 1) % SmallPoseSprites.Count];
+        }
+    }
+
+    /// <summary>An object of a map that can be destroyed.</summary>
+    public class Destructible : PreviewPoses
+    {
+    }
+
+    /// <summary>An object of a map that players use.</summary>
+    public class Interactive : PreviewPoses
+    {
+    }
+
+    /// <summary>A planet: its texts, its icon and the character class it favours.</summary>
+    public class Planet
+    {
+        public string Name;
+        public string Description;
+        public string IconSprite;
+        public string IconAtlas;
+        public CharacterClass PreferCharacterClass;
+    }
+
+    /// <summary>A planet's id.</summary>
+    public struct PlanetId
+    {
+        public string Value;
+
+        public static explicit operator PlanetId(string value)
+        {
+            return new PlanetId { Value = value };
+        }
+    }
+
+    /// <summary>How a mission is played.</summary>
+    public enum MissionMode
+    {
+        Assault,
+        Survival
+    }
+
+    /// <summary>
+    /// A mission on a planet: its mode and difficulty, its map, its own sprite and asset, and the ids
+    /// of the skins and objects its preview shows.
+    /// </summary>
+    public class Mission
+    {
+        public string PlanetId;
+        public MissionMode Mode;
+        public int Stars;
+        public string MapId;
+        public string Sprite;
+        public string Path;
+        public List<string> PreviewIds = new List<string>();
+    }
+
+    /// <summary>A mission's map and its preview picture.</summary>
+    public class MissionMap
+    {
+        public UISpriteProxy.SpriteId PreviewSprite;
+    }
+
+    /// <summary>
+    /// The planets of a season at a mastery level, with its boss planet, the wins each needs and the
+    /// event point bonus.
+    /// </summary>
+    public class MissionUnlock
+    {
+        public string SeasonId;
+        public int MasteryLevel;
+        public List<string> PlanetIds = new List<string>();
+        public string BossPlanetId;
+        public int WinsRequired;
+        public double EpMultiplier;
+    }
+
+    /// <summary>The event points of each rank of a match, best first.</summary>
+    public class MissionRewardBracket
+    {
+        public List<int> RankEP = new List<int>();
+    }
+
+    /// <summary>What kind of days a season is.</summary>
+    public enum EventType
+    {
+        Offday,
+        Event
     }
 
     /// <summary>A suit of a character: its icon and rarity.</summary>
-    public class CharacterSkin
+    public class CharacterSkin : PreviewPoses
     {
         public Character Character;
         public UISpriteProxy.SpriteId Icon;

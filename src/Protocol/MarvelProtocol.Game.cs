@@ -15,4 +15,17 @@ namespace MarvelProtocol.Game
     {
         public bool DidWin;
     }
+
+    /// <summary>
+    /// Asks the game server for a battle energy boost: 0 is none, and each step costs one more.
+    /// </summary>
+    public class PlayerBoostRequest
+    {
+        public short Choice;
+
+        public PlayerBoostRequest(short choice)
+        {
+            Choice = choice;
+        }
+    }
 }

@@ -34,6 +34,11 @@ namespace MarvelProtocol.Profile
         /// <summary>The player's unclaimed rewards, by notification id.</summary>
         public Dictionary<string, Notification> Notifications = new Dictionary<string, Notification>();
 
+        /// <summary>The player's mastery level.</summary>
+        public int MissionMasteryLevel;
+        /// <summary>The player's progress on each planet, by planet id.</summary>
+        public Dictionary<string, MissionProgress> MissionProgress = new Dictionary<string, MissionProgress>();
+
         /// <summary>The balance of the currency; 0 when the player has none.</summary>
         public int GetCurrency(CurrencyId id)
         {
@@ -41,6 +46,21 @@ namespace MarvelProtocol.Profile
             Currencies.TryGetValue(id.Value, out balance);
             return balance;
         }
+    }
+
+    /// <summary>
+    /// A player's progress on a planet, as its mission unlock of a season and level asks.
+    /// </summary>
+    public class MissionProgress
+    {
+        public string PlanetId;
+        public string SeasonId;
+        public bool IsBossPlanet;
+        public double EpMultiplier;
+        public int MasteryLevel;
+        public int WinsRequired;
+        public int PlayerWins;
+        public bool Locked;
     }
 
     /// <summary>

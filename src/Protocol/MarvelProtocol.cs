@@ -24,6 +24,7 @@ namespace MarvelProtocol
         GameStarting,
         PartyDestroyed,
         ClearNotificationsResponse,
+        MatchResult,
     }
 
     /// <summary>

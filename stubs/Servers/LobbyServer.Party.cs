@@ -1,6 +1,6 @@
 // Stand-in for the game's lobby server (a game's server; not rebuilt): the friends' parties. Only the
 // signed-in player is a real client; the friends of the world file join at once when invited, and
-// invite or leave when the host says.
+// invite or leave when the host says. A started party's match comes from the game server.
 using System.Collections.Generic;
 using MarvelProtocol;
 using MarvelProtocol.FriendsMatchmaking;
@@ -137,6 +137,7 @@ namespace Servers
             // The party becomes the match: its leader can lead a new party after it.
             parties.Remove(party);
             SendParty(MessageType.GameStarting, new GameStarting());
+            Game.StartMatch(party.PlanetId);
         }
     }
 }

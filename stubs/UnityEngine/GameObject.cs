@@ -36,6 +36,11 @@ namespace UnityEngine
             get { return GetComponent<Collider>(); }
         }
 
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
         public bool activeSelf
         {
             get { return active; }
