@@ -70,8 +70,8 @@ public static class Program
             Console.Write("  " + icon.spriteName);
         Console.WriteLine();
         foreach (UILabel ep in upsell.rankEps)
-            Console.Write("  rank EP " + ep.text);
-        Console.WriteLine();
+            Console.Write(upsell.rankEpParent.activeSelf ? "  rank EP " + ep.text : "");
+        Console.WriteLine(upsell.rankEpParent.activeSelf ? "" : "  (off day: no rank EPs)");
         Console.Write("  preview: " + upsell.previewDisplay.backgroundImageProxy.GetComponent<UISprite>().spriteName);
         foreach (UISpriteProxy pose in upsell.previewDisplay.previewImageProxies)
             Console.Write(" " + pose.GetComponent<UISprite>().spriteName);
