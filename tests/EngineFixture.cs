@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,17 @@ public abstract class EngineTest : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+    }
+
+    /// <summary>What the run writes to the console (the engine's log).</summary>
+    protected static string Logged(Action run)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     protected static void Frames(int count)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LCD;
 using MarvelProtocol;
@@ -71,10 +70,7 @@ public class SectionCTests : EngineTest
         LCDManager lcd = new GameObject("LCD").AddComponent<LCDManager>();
         long userId = lcd.User.userId;
         LCDError network = new LCDError { errorType = LCDError.ErrorType.NetworkError, errorCode = 503 };
-        StringWriter log = new StringWriter();
-        TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        try
+        string log = Logged(() =>
         {
             lcd.OnSessionError(new LCDError { errorType = LCDError.ErrorType.AuthError, errorCode = 401 });
             lcd.OnSessionError(new LCDError { errorType = LCDError.ErrorType.AuthError, errorCode = 403 });
@@ -93,12 +89,8 @@ public class SectionCTests : EngineTest
             Frames(1);
             Assert.Equal(3, popups.Count);
             Assert.Equal("Network error", popups[2].title.text);
-            Assert.Equal(10, log.ToString().Split('\n').Count(l => l.StartsWith("LCD network error retry")));
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
+        });
+        Assert.Equal(10, log.Split('\n').Count(l => l.StartsWith("LCD network error retry")));
         Assert.Equal(userId, lcd.User.userId);
         Assert.Equal("token-1", lcd.AccessToken);
     }

@@ -165,7 +165,7 @@ public class SectionFTests : EngineTest
 
         rewards.SendMessage("OnClaim");
         Assert.True(screen.rewardsBadge.activeSelf);
-        string log = SectionHTests.Logged(() => Frames(3));
+        string log = Logged(() => Frames(3));
         Assert.Contains("Analytics: event_reward from reward_from_daily, Currency asc x50", log);
         Profile profile = SessionManager.Instance.UserProfile;
         Assert.Empty(profile.Notifications);

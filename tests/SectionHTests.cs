@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using LCD;
 using MarvelProtocol.Profile;
 using UnityEngine;
@@ -49,16 +48,6 @@ public class SectionHTests : EngineTest
     {
         for (float t = 0; t < seconds; t += 0.25f)
             Engine.Tick(0.25f);
-    }
-
-    internal static string Logged(Action run)
-    {
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { run(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     static bool Editing(ProfileManageController s)
