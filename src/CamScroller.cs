@@ -1,3 +1,4 @@
+using System.Collections;
 using Holoville.HOTween;
 using UnityEngine;
 
@@ -38,7 +39,7 @@ public class CamScroller : MonoBehaviour
     /// Waits a frame for the layout under the parent, then gives the view the pane's width: the
     /// size is valid again from then on.
     /// </summary>
-    public System.Collections.IEnumerator ResizeAndExpandToFillParent(UIWidget pane, Transform parent)
+    public IEnumerator ResizeAndExpandToFillParent(UIWidget pane, Transform parent)
     {
         validSize = false;
         yield return null;

@@ -90,15 +90,6 @@ namespace UnityEngine
             return map[original];
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object clone = Instantiate(original);
-            Transform t = clone is GameObject ? ((GameObject)clone).transform : ((Component)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
-
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             GameObject clone = new GameObject(source.name, source.activeSelf);

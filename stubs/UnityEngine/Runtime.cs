@@ -84,32 +84,17 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        internal static readonly Dictionary<string, int> values = new Dictionary<string, int>();
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            object value;
-            return values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+            int value;
+            return values.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void SetInt(string key, int value)
         {
             values[key] = value;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            object value;
-            return values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            values[key] = value;
-        }
-
-        public static void Save()
-        {
         }
     }
 
