@@ -100,6 +100,20 @@ public class SectionBTests : EngineTest
         Assert.Equal(1f, widget.alpha);
     }
 
+    [Fact]
+    public void ClosingThePopupsSceneGivesBackTheScreensTranslateScene()
+    {
+        TranslateScene screen = new GameObject("Screen").AddComponent<TranslateScene>();
+        TranslateScene popup = new GameObject("Popup").AddComponent<TranslateScene>();
+        Assert.Same(popup, TranslateScene.Instance);
+        Object.Destroy(popup.gameObject);
+        Frames(1);
+        Assert.Same(screen, PerSceneSingleton<TranslateScene>.Instance);
+        Object.Destroy(screen.gameObject);
+        Frames(1);
+        Assert.Null(TranslateScene.Instance);
+    }
+
     internal static ImagePopupController Popup()
     {
         ImagePopupController popup = new GameObject("Popup").AddComponent<ImagePopupController>();
