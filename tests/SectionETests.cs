@@ -152,9 +152,11 @@ public class SectionETests : EngineTest
         Assert.Equal("mission_mars", Sprite(p.backgroundImageProxy));
     }
 
-    static UpsellController PreMatch()
+    static UpsellController PreMatch(float idleSeconds = 0)
     {
         SectionCTests.Boot();
+        for (float t = 0; t < idleSeconds; t += 0.25f)
+            Engine.Tick(0.25f);
         Engine.AddScene("UpsellSubscreen", () =>
         {
             UpsellController u = Screen<UpsellController>();
@@ -214,5 +216,13 @@ public class SectionETests : EngineTest
 
         u.gameObject.SendMessage("OnBEChoice", 2);
         Assert.Equal(new short[] { 1 }, Server.Game.Boosts.Select(b => b.Choice));
+    }
+
+    [Fact]
+    public void PreMatchCountdownAfterAMinuteOfFramesStartsAtTheWarmup()
+    {
+        UpsellController u = PreMatch(60);
+        Assert.Equal("20", u.countdownLabel.text);
+        Assert.True(u.beChoiceParent.activeSelf);
     }
 }

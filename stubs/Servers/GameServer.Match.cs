@@ -1,6 +1,5 @@
 // Stand-in for the game server (a game's server; not rebuilt): the match of a party whose game
 // started, and the players' boost requests.
-using System;
 using System.Collections.Generic;
 using MarvelProtocol;
 using MarvelProtocol.DataModel;
@@ -30,7 +29,7 @@ namespace Servers
                     MissionId = mission.Key,
                     Stars = mission.Value.Stars,
                     BucketLevel = lobby.player.Profile.MissionMasteryLevel,
-                    WarmupEndTs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 1000L * model.GetIntSetting(Model.Setting.warmupSeconds, 30)
+                    WarmupEndTs = lobby.Now + 1000L * model.GetIntSetting(Model.Setting.warmupSeconds, 30)
                 });
                 return;
             }

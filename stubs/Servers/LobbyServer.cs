@@ -11,6 +11,15 @@ namespace Servers
         public readonly World world;
         public WorldPlayer player;
 
+        private readonly long startTs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        private readonly float startedAt = UnityEngine.Time.realtimeSinceStartup;
+
+        /// <summary>The servers' time in ms: the wall clock when this server started plus the engine's time since.</summary>
+        public long Now
+        {
+            get { return startTs + (long)((UnityEngine.Time.realtimeSinceStartup - startedAt) * 1000); }
+        }
+
         public LobbyServer()
         {
             world = World.Load();
@@ -25,7 +34,7 @@ namespace Servers
                 Success = player != null,
                 Profile = player != null ? player.Profile : null,
                 Model = world.DataModel,
-                ServerTs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
+                ServerTs = Now
             });
         }
 
