@@ -25,7 +25,7 @@ public static class Program
                 Child<UIToggle>(home, tab);
         });
         Engine.AddScene("PlanetSelect", PlanetSelect);
-        Engine.AddScene("PartyMatchMakingScene", () => new GameObject("Party").AddComponent<PartyMatchMakingController>());
+        Engine.AddScene("PartyMatchMakingScene", PartyMatchMaking);
         Engine.AddScene("UpsellSubscreen", Upsell);
 
         new GameObject("Boot").AddComponent<StartupManager>();
@@ -57,8 +57,15 @@ public static class Program
         if (!RunUntil(() => PartyMatchMakingController.Instance != null))
             return Fail("the party screen did not open");
         Console.WriteLine("Party screen opened for planet {0}", PartyMatchMakingManager.Instance.missionId);
+        PartyMatchMakingController party = PartyMatchMakingController.Instance;
+        RunUntil(() => false, 2);
+        party.slots[0].inviteButton.SendMessage("OnClick");
+        RunUntil(() => false, 3);
+        foreach (PartyMatchMakingSlot slot in party.slots)
+            Console.WriteLine("  slot: {0,-8} {1}", slot.spinner.activeSelf ? "inviting" : slot.inviteButton.activeSelf ? "vacant" : "member",
+                slot.gamertag.text);
 
-        PartyMatchMakingManager.Instance.StartGameNow();
+        Array.Find(party.GetComponentsInChildren<UIButtonMessage>(), button => button.name == "Play").SendMessage("OnClick");
         if (!RunUntil(() => UpsellController.Instance != null && UpsellController.Instance.title.text != ""))
             return Fail("the pre-match screen did not open");
         RunUntil(() => false, 60);
@@ -110,6 +117,38 @@ public static class Program
             planets.rows.rowPrefabs[i] = row;
         }
         screen.SetActive(true);
+    }
+
+    /// <summary>The party scene: four slots (invite button, spinner, details with the gamer tag and character) and Play.</summary>
+    static void PartyMatchMaking()
+    {
+        GameObject screen = new GameObject("Party");
+        screen.SetActive(false);
+        screen.AddComponent<TranslateScene>();
+        PartyMatchMakingController party = screen.AddComponent<PartyMatchMakingController>();
+        party.slots = new PartyMatchMakingSlot[4];
+        for (int i = 0; i < 4; i++)
+        {
+            PartyMatchMakingSlot slot = party.slots[i] = Child<PartyMatchMakingSlot>(screen, "Slot");
+            slot.inviteButton = Button(slot.gameObject, "Invite", screen, "OnInvite");
+            slot.spinner = Child<UISprite>(slot.gameObject, "Spinner").gameObject;
+            slot.playerDetails = Child<UIWidget>(slot.gameObject, "Details").gameObject;
+            slot.gamertag = Child<UILabel>(slot.playerDetails, "GamerTag");
+            CharacterInfoDisplay character = Child<CharacterInfoDisplay>(slot.playerDetails, "Character");
+            character.portrait = Child<UISprite>(character.gameObject, "Portrait");
+            character.rarityFrame = Child<UISprite>(character.gameObject, "Rarity");
+            character.level = Child<UILabel>(character.gameObject, "Level");
+        }
+        Button(screen, "Play", screen, "OnPlay");
+        screen.SetActive(true);
+    }
+
+    static GameObject Button(GameObject parent, string name, GameObject target, string message)
+    {
+        UIButtonMessage button = Child<UIButtonMessage>(parent, name);
+        button.target = target;
+        button.functionName = message;
+        return button.gameObject;
     }
 
     /// <summary>The pre-match scene: mission texts, difficulty icons, rank EPs, preview and boost buttons.</summary>

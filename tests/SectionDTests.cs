@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using MarvelProtocol.DataModel;
+using MarvelProtocol.Matchmaking;
 using MarvelProtocol.Profile;
 using Servers;
 using UnityEngine;
@@ -190,10 +191,8 @@ public class SectionDTests : EngineTest
         return child;
     }
 
-    [Fact]
-    public void SlotShowsOneStateAndThePlayerOrTheInvitePrompt()
+    static PartyMatchMakingSlot Slot()
     {
-        SectionBTests.Managers();
         PartyMatchMakingSlot slot = new GameObject("Slot").AddComponent<PartyMatchMakingSlot>();
         slot.inviteButton = Child(slot, "Invite");
         slot.spinner = Child(slot, "Spinner");
@@ -203,6 +202,15 @@ public class SectionDTests : EngineTest
         display.portrait = Child(display, "Portrait").AddComponent<UISprite>();
         display.rarityFrame = Child(display, "Frame").AddComponent<UISprite>();
         display.level = Child(display, "Level").AddComponent<UILabel>();
+        return slot;
+    }
+
+    [Fact]
+    public void SlotShowsOneStateAndThePlayerOrTheInvitePrompt()
+    {
+        SectionBTests.Managers();
+        PartyMatchMakingSlot slot = Slot();
+        CharacterInfoDisplay display = slot.GetComponentsInChildren<CharacterInfoDisplay>(true)[0];
         Frames(1);
         Assert.Equal("Invite friends", slot.gamertag.text);
 
@@ -228,5 +236,41 @@ public class SectionDTests : EngineTest
         slot.SetPlayer(null);
         Assert.Equal("Invite friends", slot.gamertag.text);
         Assert.Equal(0, slot.playerId);
+    }
+
+    [Fact]
+    public void PartyScreenSlotsFollowInviteAndLeaveAndPlayStartsTheMatch()
+    {
+        PartyMatchMakingManager m = Boot();
+        PartyMatchMakingSlot[] slots = null;
+        Engine.AddScene("PartyMatchMakingScene", () =>
+        {
+            GameObject screen = new GameObject("Party");
+            screen.AddComponent<TranslateScene>();
+            screen.AddComponent<PartyMatchMakingController>().slots = slots = new[] { Slot(), Slot(), Slot(), Slot() };
+            foreach (PartyMatchMakingSlot slot in slots)
+            {
+                UIButtonMessage invite = slot.inviteButton.AddComponent<UIButtonMessage>();
+                invite.target = screen;
+                invite.functionName = "OnInvite";
+            }
+        });
+        System.Func<string> shown = () => string.Join(",", slots.Select(s => (s.spinner.activeSelf ? "..." : s.inviteButton.activeSelf ? "+" : "") + s.gamertag.text));
+        m.CreateParty("moon", () => NavStack.RequestPush(new PartyMatchMakingController.NavEntry()), null);
+        Frames(5);
+        Assert.Equal("+Invite friends,+Invite friends,+Invite friends,+Invite friends", shown());
+        slots[1].inviteButton.SendMessage("OnClick");
+        Assert.Equal("+Invite friends,...Invite friends,+Invite friends,+Invite friends", shown());
+        Frames(3);
+        Assert.Equal("Quasar,Nebula,Comet,Zenith", shown());
+        Server.Lobby.LeaveParty(2, 1);
+        Frames(3);
+        Assert.Equal("Nebula,Comet,Zenith,+Invite friends", shown());
+
+        MatchResult match = null;
+        SessionManager.Instance.gameResponseProcessor.MatchResultArrived += r => match = r;
+        PartyMatchMakingController.Instance.SendMessage("OnPlay");
+        Frames(3);
+        Assert.Equal("moon_assault", match.MissionId);
     }
 }
