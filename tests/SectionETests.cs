@@ -93,7 +93,7 @@ public class SectionETests : EngineTest
         ChoosePlanetController c = Planets();
         ImagePopupController popup = null;
         Engine.AddScene("StandardPopupScene", () => popup = SectionBTests.Popup());
-        SectionBTests.Screen<PartyMatchMakingController>(SceneRegistry.Scene.PartyMatchMakingScene);
+        Engine.AddScene("PartyMatchMakingScene", () => new GameObject("Party").AddComponent<PartyMatchMakingController>().slots = new PartyMatchMakingSlot[0]);
         SessionManager.Instance.UserProfile.Currencies["battle_energy"] = 0;
         Click(c, 1);
         Assert.Equal("Not enough battle energy", popup.title.text);
