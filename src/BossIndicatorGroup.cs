@@ -88,6 +88,11 @@ public class BossIndicatorGroup : TargetIndicatorGroup
         }
         else if (intentEntity.type == IntentEntity.Type.BossEnemy && _indicators.Count >= (_bosses.Count + 1))
         {
+            // Slots are handed out round-robin, skipping any that a live boss still holds.
+            while (_indicatorIndexByInstanceId.ContainsValue(_indicatorIndex))
+            {
+                _indicatorIndex = (_indicatorIndex + 1) % _indicatorCount;
+            }
             TargetIndicator modelForIndicator = _indicators[_indicatorIndex].GetComponentInChildren<TargetIndicator>();
             if (modelForIndicator != null)
             {
@@ -98,8 +103,6 @@ public class BossIndicatorGroup : TargetIndicatorGroup
 
             intentEntity.Defeated += HandleBossDefeated;
             ShowIndicator(_indicatorIndex);
-            // Slots are handed out round-robin. After a boss is removed, a later boss can receive
-            // a slot that another live boss still holds.
             _indicatorIndex = (_indicatorIndex + 1) % _indicatorCount;
         }
     }

@@ -90,8 +90,8 @@ public class ChoosePlanetController : MySubscreen<ChoosePlanetController>, RowPo
 	{
 		Log.Debug("HardReset()");
 		// Stops any earlier Reset loop so only one rebuilds the list and scroll position.
-		StopAllCoroutines();
-		StartCoroutine(Reset());
+		StopCoroutine("Reset");
+		StartCoroutine("Reset");
 	}
 
 	System.Collections.IEnumerator Reset()

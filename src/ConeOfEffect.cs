@@ -8,6 +8,7 @@ public class ConeOfEffect : MonoBehaviour
 {
     public Material material;
     private Mesh mesh;
+    private bool ownsMaterial;
 
     public int quality = 10;
     [HideInInspector]
@@ -24,6 +25,7 @@ public class ConeOfEffect : MonoBehaviour
             // The fallback material is a transparent yellow at about 25% alpha.
             material = new Material(Shader.Find("Transparent/Diffuse"));
             material.color = new Color32(255, 255, 0, 64);
+            ownsMaterial = true;
         }
 
         mesh = new Mesh();
@@ -99,6 +101,14 @@ public class ConeOfEffect : MonoBehaviour
         mesh.RecalculateBounds();
 
         Graphics.DrawMesh(mesh, Vector3.zero, Quaternion.identity, material, 0);
+    }
+
+    private void OnDestroy()
+    {
+        // The mesh and the fallback material are made here, so they go with the component.
+        Destroy(mesh);
+        if (ownsMaterial)
+            Destroy(material);
     }
 
     private float GetForwardAngle()

@@ -75,8 +75,8 @@ public static class EffectAreaMeshGenerator
             numberOfTriangleIndices = numberSegments * 1 + 2 * 2 + numberSegments * 1;
 
             areaIsCircle = false;
-            areaNearZ = offset - radius1;
-            areaFarZ = offset + distance + radius2;
+            areaNearZ = offset - borderThickness;
+            areaFarZ = offset + distance + borderThickness;
             areaCenterZ = 0.5f * (areaNearZ + areaFarZ);
             areaRadius = borderThickness;
         }

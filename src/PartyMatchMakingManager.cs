@@ -639,11 +639,11 @@ public class PartyMatchMakingManager : MonoBehaviour
         {
             Log.Debug("qqq Party invite accept - failed");
 
-            DisbandLocalParty(false);
-            _didGameStart = false;
-
             // Analytics
             Singleton<AnalyticsReporting>.Instance.GameAcceptEvent(_missionId, leaderId, "fail");
+
+            DisbandLocalParty(false);
+            _didGameStart = false;
         }
     }
 

@@ -149,15 +149,16 @@ public class PartyMatchMakingSlot : MonoBehaviour
             CharacterInfoDisplay comp = comps[0];
 
             Rarity rarity = Rarity.R1;
-            rarity = _player.MaxSkinRarities[0];
 
-            // Missing skin or character data leaves the gamertag updated but the character display
-            // unchanged.
-            if (comp == null || _player.ActiveSkinIds == null || _player.CharacterState == null)
+            // Missing skin, rarity or character data leaves the gamertag updated but the character
+            // display unchanged.
+            if (comp == null || _player.ActiveSkinIds == null || _player.CharacterState == null
+                || _player.MaxSkinRarities == null || _player.MaxSkinRarities.Count == 0)
             {
                 Log.Warning("qqq Can't initialize {0} '{1}' with {2}", this.GetType().Name, this.name, _player.GamerTag);
                 return;
             }
+            rarity = _player.MaxSkinRarities[0];
 
             // Uses the first entry of each per-player array.
             comp.SetMatchmakingCharacter((CharacterSuitId)_player.ActiveSkinIds[0], rarity, _player.CharacterState[0]);

@@ -33,7 +33,7 @@ public class ProfileManageController : HamburgerSubscreen<ProfileManageControlle
 		/// </summary>
 		float lastChange = float.MaxValue;
 		/// <summary>
-		/// Set after a length failure so the gap looks large, but the min-length check and the
+		/// Set after a length failure so the gap looks large, but the length checks and the
 		/// unchanged-text check still block sending.
 		/// </summary>
 		readonly float dontChange = -10000;
@@ -91,7 +91,7 @@ public class ProfileManageController : HamburgerSubscreen<ProfileManageControlle
 					continue;
 				}
 
-				if (text.Length < minChars)
+				if (text.Length < minChars || text.Length > maxChars)
 				{
 					continue;
 				}
@@ -228,14 +228,19 @@ public class ProfileManageController : HamburgerSubscreen<ProfileManageControlle
 		}
 		editTagController.OnGamertagSetResponse(response);
 
-		// A save finishes only when the response echoes the exact tag sent. Validation replies
-		// leave the loader blocked.
+		// A save finishes only when the response echoes the exact tag sent. A refused save
+		// releases the loader and leaves the editor open with the error.
 		if (waitingToSave != null && response.GamerTag != null && waitingToSave == response.GamerTag)
 		{
 			waitingToSave = null;
 			editTagController.Close();
 			LoadingPopupManager.Unblock(waitingLoader);
 			gamertag.text = response.GamerTag;
+		}
+		else if (waitingToSave != null && !response.Success)
+		{
+			waitingToSave = null;
+			LoadingPopupManager.Unblock(waitingLoader);
 		}
 	}
 

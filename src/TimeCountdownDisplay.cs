@@ -81,7 +81,7 @@ public class TimeCountdownDisplay : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Any remaining time under 1500 ms is treated as already over: the object is not activated and
+    /// Any remaining time under 1500 ms is treated as already over: the object is deactivated and
     /// nothing is shown.
     /// </summary>
     public void SetCountdown(long millisceLeft, long endTime)
@@ -92,6 +92,7 @@ public class TimeCountdownDisplay : MonoBehaviour {
         if (timeLeft < 1500)
         {
             timeLeft = 0;
+            gameObject.SetActive(false);
             return;
         }
 

@@ -15,7 +15,7 @@ public class EffectTests : EngineTest
     [Theory]
     // radius1, radius2, offset, distance, vertices, triangles, isCircle, nearZ, farZ, centerZ, radius
     [InlineData(0.05f, 0.05f, 1f, 0f, 120, 40, true, 0.9f, 1.1f, 1f, 0.1f)]      // point
-    [InlineData(0.1f, 0.05f, 1f, 2f, 126, 44, false, 0.9f, 3.05f, 1.975f, 0.1f)] // thin capsule
+    [InlineData(0.1f, 0.05f, 1f, 2f, 126, 44, false, 0.9f, 3.1f, 2f, 0.1f)]       // thin capsule
     [InlineData(2f, 1f, 1f, 0.5f, 200, 120, true, -1f, 3f, 1f, 2f)]              // circle
     [InlineData(0.05f, 1f, 0f, 3f, 168, 86, false, -0.1f, 4f, 1.95f, 1f)]        // one thin end
     [InlineData(1f, 2f, 0f, 2f, 210, 128, false, -1f, 4f, 1.5f, 2f)]             // normal

@@ -236,6 +236,10 @@ public class SectionDTests : EngineTest
         slot.SetPlayer(null);
         Assert.Equal("Invite friends", slot.gamertag.text);
         Assert.Equal(0, slot.playerId);
+
+        // With no rarity data the tag shows and the character display is skipped.
+        slot.SetPlayer(new PlayerDetails { PlayerId = 3, GamerTag = "Comet", MaxSkinRarities = new List<Rarity>() });
+        Assert.Equal("Comet", slot.gamertag.text);
     }
 
     [Fact]

@@ -24,9 +24,11 @@ public class SectionETests : EngineTest
         return go.AddComponent<T>();
     }
 
-    static ChoosePlanetController Planets()
+    static ChoosePlanetController Planets(bool noProgress = false)
     {
         SectionCTests.Boot();
+        if (noProgress)
+            SessionManager.Instance.UserProfile.MissionProgress = null;
         SessionManager.Instance.UserProfile.MissionMasteryLevel = Server.Lobby.player.Profile.MissionMasteryLevel = 2;
         Engine.AddScene("PlanetSelect", () =>
         {
@@ -85,6 +87,17 @@ public class SectionETests : EngineTest
         Server.Lobby.SendProfile();
         Frames(3);
         Assert.Equal(new[] { "Boss Titan3", "Normal Europa5", "Normal Io5", "Boss Ganymede0" }, Rows(c).Skip(2).Take(4));
+    }
+
+    [Fact]
+    public void ALoginWhileTheListWaitsForProgressStillBuildsIt()
+    {
+        ChoosePlanetController c = Planets(true);
+        Assert.Empty(Rows(c));
+        // The login's answer brings the data model update, then the profile with progress.
+        SessionManager.Instance.Login(1, null);
+        Frames(4);
+        Assert.Equal("Normal Moon3", Rows(c)[0]);
     }
 
     [Fact]

@@ -107,6 +107,13 @@ public class SectionGTests : EngineTest
         Assert.False(second.gameObject.activeSelf);
         Engine.Tick();
         Assert.Equal(new[] { c.transform }, Shown());
+
+        // A new boss skips the slot that c still holds.
+        Spawn(5, Z(30), IntentEntity.Type.BossEnemy);
+        entities.RemoveEntity(5);
+        IntentEntity e = Spawn(6, Z(30), IntentEntity.Type.BossEnemy);
+        Engine.Tick();
+        Assert.Equal(new[] { c.transform, e.transform }, Shown());
     }
 
     [Fact]

@@ -137,6 +137,28 @@ public class SectionHTests : EngineTest
     }
 
     [Fact]
+    public void ARefusedSaveReleasesTheLoaderAndKeepsTheEditorOpen()
+    {
+        ProfileManageController s = Open();
+        var e = s.editTagController;
+        s.OnEditGamertag();
+        Frames(1);
+        e.inputField.value = "Meteor";
+        Wait(2);
+        // Changed and saved before the next check: the server refuses the taken tag.
+        e.inputField.value = "Quasar";
+        string log = Logged(() =>
+        {
+            e.okController.gameObject.SendMessage("OnClick");
+            Frames(2);
+        });
+        Assert.Contains("Loading popup unblocks", log);
+        Assert.True(Editing(s));
+        Assert.Equal("The gamer tag Quasar is taken.", e.errorLabel.text);
+        Assert.Equal("Nova", s.gamertag.text);
+    }
+
+    [Fact]
     public void LinkAndLoadLeaveTheCriticalSectionAndAnotherAccountOffersQuit()
     {
         SectionCTests.Boot();

@@ -3,6 +3,7 @@
 // engine's frame loop (Engine.Tick) sends Start and Update.
 using System;
 using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -116,6 +117,25 @@ namespace UnityEngine
             return coroutine;
         }
 
+        /// <summary>Runs the named method of this script as a coroutine that StopCoroutine can find by that name.</summary>
+        public Coroutine StartCoroutine(string methodName)
+        {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Coroutine coroutine = StartCoroutine((IEnumerator)method.Invoke(this, null));
+            coroutine.methodName = methodName;
+            return coroutine;
+        }
+
+        /// <summary>Stops this script's coroutines that were started by this method name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Engine.coroutines)
+            {
+                if (c.owner == this && c.methodName == methodName)
+                    c.done = true;
+            }
+        }
+
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines)
@@ -135,6 +155,7 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         private readonly IEnumerator routine;
+        internal string methodName;
         internal bool done;
         private int steppedFrame;
         private object waitingFor;
