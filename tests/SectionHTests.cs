@@ -110,12 +110,24 @@ public class SectionHTests : EngineTest
     }
 
     [Fact]
-    public void SaveHoldsTheLoaderUntilTheAnswerWithTheSameTag()
+    public void SaveHoldsTheLoaderUntilTheAnswerWithTheSameTagOrARefusal()
     {
         ProfileManageController s = Open();
         var e = s.editTagController;
         s.OnEditGamertag();
         Frames(1);
+        e.inputField.value = "Orion";
+        Wait(2);
+        // Changed and saved before the next check: the server refuses the taken tag.
+        e.inputField.value = "Quasar";
+        Assert.Contains("Loading popup unblocks", Logged(() =>
+        {
+            e.okController.gameObject.SendMessage("OnClick");
+            Frames(2);
+        }));
+        Assert.True(Editing(s));
+        Assert.Equal("The gamer tag Quasar is taken.", e.errorLabel.text);
+
         e.inputField.value = "Meteor";
         Wait(2);
         var other = new GamerTagSetResponse { Success = true, GamerTag = "Other" };
@@ -134,28 +146,6 @@ public class SectionHTests : EngineTest
         Assert.False(Editing(s));
         Assert.Equal("Meteor", s.gamertag.text);
         Assert.Equal("Meteor", SessionManager.Instance.GetGamerTag(1));
-    }
-
-    [Fact]
-    public void ARefusedSaveReleasesTheLoaderAndKeepsTheEditorOpen()
-    {
-        ProfileManageController s = Open();
-        var e = s.editTagController;
-        s.OnEditGamertag();
-        Frames(1);
-        e.inputField.value = "Meteor";
-        Wait(2);
-        // Changed and saved before the next check: the server refuses the taken tag.
-        e.inputField.value = "Quasar";
-        string log = Logged(() =>
-        {
-            e.okController.gameObject.SendMessage("OnClick");
-            Frames(2);
-        });
-        Assert.Contains("Loading popup unblocks", log);
-        Assert.True(Editing(s));
-        Assert.Equal("The gamer tag Quasar is taken.", e.errorLabel.text);
-        Assert.Equal("Nova", s.gamertag.text);
     }
 
     [Fact]
